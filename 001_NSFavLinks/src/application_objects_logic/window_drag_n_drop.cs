@@ -1,0 +1,22 @@
+// Win servies
+using System.Windows;
+
+using FavLinks_BLL;
+using FavLinks_DDL;
+
+
+
+namespace NS_FavLinks.application_objects_logic
+{
+    /// <summary>
+    /// This class has no members beyond an empty constructor.
+    /// </summary>
+    public class window_drag_n_drop
+    {
+        public window_drag_n_drop()
+        {
+
+        }
+
+    }
+}
