@@ -198,8 +198,18 @@ namespace FavLinks_DAL
         /// </summary>
         public List<c_Link> where_I_went_for_last_24_hours()
         {
-            // Always returns an empty list.
+            // The links of the visits in the last 24 hours, each link once, read through the link
+            // manager.
             List<c_Link> c_AllLinks = new List<c_Link>();
+            List<int> l_linkIDs = new List<int>();
+            foreach (c_Analytics visitRecord in links_usage_for_last_24_hours())
+            {
+                if (!l_linkIDs.Contains(visitRecord.o_Link_ID))
+                {
+                    l_linkIDs.Add(visitRecord.o_Link_ID);
+                    c_AllLinks.Add(o_linkManager.GetLinkByID(visitRecord.o_Link_ID));
+                }
+            }
             return c_AllLinks;
         }
 

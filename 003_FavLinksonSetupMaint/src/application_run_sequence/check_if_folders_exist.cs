@@ -290,6 +290,117 @@ namespace Fav_Links_onSetupMaint.application_run_sequence
                             conn2.Close();
                         }
 
+                        // create LINKS table
+                        conn2.Open();
+                        try
+                        {
+                            string strLinksTable = "";
+                            strLinksTable += " CREATE TABLE LINKS ";
+                            strLinksTable += " ( ";
+                            strLinksTable += " [id] int IDENTITY (1,1) PRIMARY KEY, ";
+                            strLinksTable += " [href] nvarchar(2000), ";
+                            strLinksTable += " [text] nvarchar(400), ";
+                            strLinksTable += " [img] nvarchar(50), ";
+                            strLinksTable += " [category] int, ";
+                            strLinksTable += " [rank] int, ";
+                            strLinksTable += " [dateCreated] datetime, ";
+                            strLinksTable += " [dateSynced] datetime, ";
+                            strLinksTable += " [profile] int, ";
+                            strLinksTable += " [order] int, ";
+                            strLinksTable += " [browser] nvarchar(100), ";
+                            strLinksTable += " [archived] nvarchar(1), ";
+                            strLinksTable += " [openPopup] nvarchar(1) ";
+                            strLinksTable += " ); ";
+
+                            SqlCeCommand sqlLinksTableTab = new SqlCeCommand(strLinksTable, conn2);
+                            sqlLinksTableTab.ExecuteNonQuery();
+                        }
+                        catch (Exception LinksTableErr)
+                        {
+                        }
+                        finally
+                        {
+                            conn2.Close();
+                        }
+
+                        // create CATS table
+                        conn2.Open();
+                        try
+                        {
+                            string strCats = "";
+                            strCats += " CREATE TABLE CATS ";
+                            strCats += " ( ";
+                            strCats += " [id] int IDENTITY (1,1) PRIMARY KEY, ";
+                            strCats += " [name] nvarchar(100), ";
+                            strCats += " [img] nvarchar(50), ";
+                            strCats += " [dateCreated] datetime, ";
+                            strCats += " [profile] int, ";
+                            strCats += " [order] int, ";
+                            strCats += " [rank] int ";
+                            strCats += " ); ";
+
+                            SqlCeCommand sqlCatsTab = new SqlCeCommand(strCats, conn2);
+                            sqlCatsTab.ExecuteNonQuery();
+                        }
+                        catch (Exception CatsErr)
+                        {
+                        }
+                        finally
+                        {
+                            conn2.Close();
+                        }
+
+                        // create PROFILES table
+                        conn2.Open();
+                        try
+                        {
+                            string strProfiles = "";
+                            strProfiles += " CREATE TABLE PROFILES ";
+                            strProfiles += " ( ";
+                            strProfiles += " [id] int IDENTITY (1,1) PRIMARY KEY, ";
+                            strProfiles += " [name] nvarchar(100) ";
+                            strProfiles += " ); ";
+
+                            SqlCeCommand sqlProfilesTab = new SqlCeCommand(strProfiles, conn2);
+                            sqlProfilesTab.ExecuteNonQuery();
+                        }
+                        catch (Exception ProfilesErr)
+                        {
+                        }
+                        finally
+                        {
+                            conn2.Close();
+                        }
+
+                        // create SETTINGS_PL table
+                        conn2.Open();
+                        try
+                        {
+                            string strPlayerSettings = "";
+                            strPlayerSettings += " CREATE TABLE SETTINGS_PL ";
+                            strPlayerSettings += " ( ";
+                            strPlayerSettings += " [LINK_ID] int PRIMARY KEY, ";
+                            strPlayerSettings += " [WX] int, ";
+                            strPlayerSettings += " [WY] int, ";
+                            strPlayerSettings += " [TO] int, ";
+                            strPlayerSettings += " [LO] int, ";
+                            strPlayerSettings += " [Z] float, ";
+                            strPlayerSettings += " [PSize] int, ";
+                            strPlayerSettings += " [BW] int, ";
+                            strPlayerSettings += " [BH] int ";
+                            strPlayerSettings += " ); ";
+
+                            SqlCeCommand sqlPlayerSettingsTab = new SqlCeCommand(strPlayerSettings, conn2);
+                            sqlPlayerSettingsTab.ExecuteNonQuery();
+                        }
+                        catch (Exception PlayerSettingsErr)
+                        {
+                        }
+                        finally
+                        {
+                            conn2.Close();
+                        }
+
                     }
                     catch (Exception ex)
                     {
