@@ -6,7 +6,7 @@ using System.Windows.Media.Imaging;
 using System.Reflection;
 using System.IO;
 
-namespace NS_FavLinks
+namespace NS_FavLinks.Controls
 {
     /// <summary>
     /// Interaction logic for CustomMessage_Control.xaml

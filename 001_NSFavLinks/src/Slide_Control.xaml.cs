@@ -89,7 +89,7 @@ namespace NS_FavLinks
             try
             {
                 bmi.BeginInit();
-                bmi.UriSource = new Uri(fname, UriKind.Relative);
+                bmi.UriSource = new Uri(fname, UriKind.Absolute);
                 bmi.CacheOption = BitmapCacheOption.OnLoad;
                 bmi.EndInit();
                 bmi.Freeze();
@@ -668,7 +668,7 @@ namespace NS_FavLinks
             if (isEdit && o_lbl.Content.ToString().Contains(" - DELETE?"))
             {
                 Keyword_Management o_keyw_mgt = new Keyword_Management();
-                o_keyw_mgt.RemoveLinkKeyword(key_id);
+                o_keyw_mgt.RemoveLinkKeyword(key_id, this.o_curr_slide.o_id);
                 this.KeywordsGrid.Children.Remove(o_lbl);
                 return;
             }

@@ -1,8 +1,6 @@
 // Win servies
 using System.Windows;
 
-using FavLinks_BLL;
-using FavLinks_DDL;
 
 
 

@@ -2,8 +2,6 @@ using System;
 using System.Net;
 using System.Threading;
 
-using FavLinks_BLL;
-using FavLinks_DDL;
 using FavLinks_DAL;
 using NS_FavLinks;
 namespace NS_FavLinks.application_run_sequence

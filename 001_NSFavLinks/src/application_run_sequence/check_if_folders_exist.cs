@@ -4,8 +4,6 @@ using System.Linq;
 using System.IO;
 using System.Windows;
 
-using FavLinks_BLL;
-using FavLinks_DDL;
 using FavLinks_DAL;
 
 namespace NS_FavLinks.application_run_sequence
