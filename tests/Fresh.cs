@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Xunit;
 using System.Data.SqlServerCe;
 using FavLinks_DAL;
 
