@@ -4,8 +4,8 @@ using System.Windows.Forms;
 namespace NS_FavLinks.application_run_sequence
 {
     /// <summary>
-    /// Global two-key shortcut toggles the window between small and full screen; Escape closes
-    /// settings or returns to small size.
+    /// Global two-key shortcut toggles the window between small and full screen; Escape steps from
+    /// settings back to the slides or returns to small size.
     /// </summary>
     public class install_system_wide_keyboard_hook
     {
@@ -69,6 +69,7 @@ namespace NS_FavLinks.application_run_sequence
                         //-------------------------------------------
                         if (Model_Global.o_MainWindow.o_SettingsView.CatWindowState == "VISIBLE")
                         {
+                            Model_Global.o_MainWindow.o_SlidesView.ShowContent();
                             Model_Global.o_MainWindow.o_SettingsView.HideContent();
                             p_ReturnHandled = true;
                         }
