@@ -100,9 +100,9 @@ namespace NS_FavLinks
                     this.o_initialHeight = bmi.Height;
                     // Thumbnail width is a fifth of the window width less 80, e.g. a 1080 window
                     // gives 200. Height is the bitmap height scaled by the ratio of the new width
-                    // to the width the image had before.
+                    // to the bitmap width, so the thumbnail keeps the slide's proportions.
                     double change_val_ = (Model_Global.GetSettingsWindowWidth() - 80) / 5;
-                    double factor = this.o_RefImage.Width;
+                    double factor = bmi.Width;
                     this.o_RefImage.Width = change_val_;
                     this.o_RefImage.Height = (change_val_ / factor) * bmi.Height;
                     this.o_RefImage.Source = bmi;
