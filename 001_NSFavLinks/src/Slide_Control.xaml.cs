@@ -198,7 +198,7 @@ namespace NS_FavLinks
             bool isPageChange = false;
             // Re-read from storage so the write below keeps the share link and sync date that a
             // sync stored after the page was built.
-            this.o_curr_slide = this.o_slide_manager.GetSlideByID(this.o_curr_slide.o_id);
+            RefreshSlide();
 
             // Position is saved only in plain thumbnail mode, because in show or edit mode the
             // margin holds the centred zoom layout, not the slide's place.
