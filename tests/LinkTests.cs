@@ -144,7 +144,7 @@ namespace Tests
             PlayerSettings_Manager players = new PlayerSettings_Manager();
             Assert.Equal(25, players.GetPlayerSettings(9).o_windowX);
 
-            players.AddNewPlayerSettings(new c_PlayerSettings { o_link_id = 9, o_windowX = 100, o_zoom = 0.75, o_playerSize = (PlayerSize)2 });
+            Assert.Equal(1, players.AddNewPlayerSettings(new c_PlayerSettings { o_link_id = 9, o_windowX = 100, o_zoom = 0.75, o_playerSize = (PlayerSize)2 }));
             c_PlayerSettings settings = players.GetPlayerSettings(9);
             Assert.Equal(9, settings.o_link_id);
             Assert.Equal(100, settings.o_windowX);

@@ -20,6 +20,33 @@ namespace Tests
         }
 
         [Fact]
+        public void Without_a_database_every_write_reports_that_it_failed()
+        {
+            Fresh.Clean();
+            c_Slide slide = new c_Slide { o_id = 1 };
+            c_Link link = new c_Link { o_id = 1 };
+            c_Category category = new c_Category { o_id = 1 };
+            Link_Manager links = new Link_Manager();
+            Category_Manager cats = new Category_Manager();
+            Slide_Management slides = new Slide_Management();
+            SlidePage_Management pages = new SlidePage_Management();
+            Keyword_Management keywords = new Keyword_Management();
+
+            Assert.DoesNotContain(true, new[]
+            {
+                slides.UpdateSlide(slide), slides.UpdateSlidePosition(slide), slides.RemoveSlide(1), slides.SlideRankPlusOne(slide), slides.ShiftSlidesPageToNextPage(),
+                pages.UpdateSlidePage(new c_SlidePage()), pages.RemoveSlidePage(1), pages.ShiftSlidesPageToNextPage(),
+                links.UpdateLink(link), links.RemoveLink(1), links.UpdateLinkOrder(link, link), links.CleanupLinkOrder(), links.LinkRankPlusOne(link),
+                cats.UpdateCategory(category), cats.RemoveCategory(1), cats.UpdateCategoryOrder(category, category), cats.CleanupCategoriesOrder(), cats.CategoryRankPlusOne(category),
+                new Profile_Management().UpdateProfile(new c_Profile()), new Profile_Management().RemoveProfile(1),
+                new PlayerSettings_Manager().SavePlayerSettings(new c_PlayerSettings()), new UserSettings_Manager().SaveUserSettings(new c_UserSettings()),
+                keywords.RemoveKeyword(1), keywords.RemoveLinkKeyword(1), keywords.RemoveLinkKeyword(1, 1),
+            });
+            Assert.Equal(0, new PlayerSettings_Manager().AddNewPlayerSettings(new c_PlayerSettings()));
+            Assert.Equal(0, keywords.AddNewLinkKeyword(new c_LinkKeyword()));
+        }
+
+        [Fact]
         public void The_page_count_is_the_highest_page_and_0_without_slides()
         {
             Fresh.Install("/EXCSUB=0", "/AUTOSTARTUP=0");

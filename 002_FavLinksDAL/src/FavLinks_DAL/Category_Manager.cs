@@ -157,6 +157,7 @@ namespace FavLinks_DAL
             catch (Exception ex)
             {
                 ErrorWriter.WriteError("Link_Manager:UpdateCategory", ex.Message.ToString(), "");
+                rtnVal = false;
             }
             finally
             {
@@ -192,6 +193,7 @@ namespace FavLinks_DAL
             catch (Exception ex)
             {
                 ErrorWriter.WriteError("Link_Manager:RemoveCategory", ex.Message.ToString(), "");
+                rtnVal = false;
             }
             finally
             {
@@ -266,6 +268,7 @@ namespace FavLinks_DAL
             catch (Exception ex)
             {
                 ErrorWriter.WriteError("Link_Manager:UpdateLink", ex.Message.ToString(), "");
+                rtnVal = false;
             }
             finally
             {
@@ -319,6 +322,7 @@ namespace FavLinks_DAL
             catch (Exception ex)
             {
                 ErrorWriter.WriteError("Link_Manager:UpdateLink", ex.Message.ToString(), "");
+                rtnVal = false;
             }
             finally
             {
@@ -356,6 +360,7 @@ namespace FavLinks_DAL
             catch (Exception ex)
             {
                 ErrorWriter.WriteError("Category_Manager:CategoryRankPlusOne", ex.Message.ToString(), "");
+                rtnVal = false;
             }
             finally
             {

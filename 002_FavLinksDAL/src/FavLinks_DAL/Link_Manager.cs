@@ -232,6 +232,7 @@ namespace FavLinks_DAL
             catch (Exception ex)
             {
                 ErrorWriter.WriteError("Link_Manager:UpdateLink", ex.Message.ToString());
+                _result = false;
             }
             finally
             {
@@ -268,6 +269,7 @@ namespace FavLinks_DAL
             catch (Exception ex)
             {
                 ErrorWriter.WriteError("Link_Manager:RemoveLink", ex.Message.ToString());
+                _result = false;
             }
             finally
             {
@@ -346,6 +348,7 @@ namespace FavLinks_DAL
             catch (Exception ex)
             {
                 ErrorWriter.WriteError("Link_Manager:UpdateLink", ex.Message.ToString());
+                _result = false;
             }
             finally
             {
@@ -400,6 +403,7 @@ namespace FavLinks_DAL
             catch (Exception ex)
             {
                 ErrorWriter.WriteError("Link_Manager:UpdateLink", ex.Message.ToString());
+                _result = false;
             }
             finally
             {
@@ -442,6 +446,7 @@ namespace FavLinks_DAL
             catch (Exception ex)
             {
                 ErrorWriter.WriteError("Link_Manager:LinkRankPlusOne", ex.Message.ToString());
+                _result = false;
             }
             finally
             {

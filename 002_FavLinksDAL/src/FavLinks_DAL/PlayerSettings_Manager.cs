@@ -178,6 +178,7 @@ namespace FavLinks_DAL
             catch (Exception ex)
             {
                 ErrorWriter.WriteError("PlayerSettings_Manager:SavePlayerSettings", ex.Message.ToString(), "");
+                ret = false;
             }
             finally
             {
@@ -192,7 +193,7 @@ namespace FavLinks_DAL
         /// <summary>
         /// Inserts a row under the caller-supplied o_link_id. The key comes from the link, not from
         /// the table, so every field here, including LINK_ID, must be filled by the caller.
-        /// Exceptions are logged and swallowed.
+        /// Returns the number of rows stored; exceptions are logged and 0 is returned.
         /// </summary>
         public int AddNewPlayerSettings(c_PlayerSettings p_playerSettings)
         {
@@ -239,7 +240,7 @@ namespace FavLinks_DAL
                 comm.Parameters.Add("@p_BW", SqlDbType.Int).Value = p_playerSettings.o_browserWidth;
                 comm.Parameters.Add("@p_BH", SqlDbType.Int).Value = p_playerSettings.o_browserHeight;
 
-                comm.ExecuteNonQuery();
+                ret = comm.ExecuteNonQuery();
             }
             catch (Exception ex)
             {

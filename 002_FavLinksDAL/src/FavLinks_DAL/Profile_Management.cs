@@ -129,6 +129,7 @@ namespace FavLinks_DAL
             catch (Exception ex)
             {
                 ErrorWriter.WriteError("Profile_Manangement:UpdateProfile", ex.Message.ToString(), "");
+                ret = false;
             }
             finally
             {
@@ -162,6 +163,7 @@ namespace FavLinks_DAL
             catch (Exception ex)
             {
                 ErrorWriter.WriteError("Profile_Manangement:RemoveProfile", ex.Message.ToString(), "");
+                ret = false;
             }
             finally
             {

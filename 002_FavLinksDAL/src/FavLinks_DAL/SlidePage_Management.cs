@@ -138,8 +138,7 @@ namespace FavLinks_DAL
         /// </summary>
         public bool UpdateSlidePage(c_SlidePage p_slidePage)
         {
-            // The result is true whether or not the statement ran. Errors only reach the error
-            // log.
+            // The result is false when the statement fails. Errors also reach the error log.
             bool recordUpdated = true;
             SqlCeConnection conn = new SqlCeConnection(connString);
             try
@@ -172,6 +171,7 @@ namespace FavLinks_DAL
             catch (System.Exception ex)
             {
                 ErrorWriter.WriteError("SlidePage_Management:UpdateSlidePage", ex.Message.ToString(), "");
+                recordUpdated = false;
             }
             finally
             {
@@ -209,6 +209,7 @@ namespace FavLinks_DAL
             catch (System.Exception ex)
             {
                 ErrorWriter.WriteError("SlidePage_Management:RemoveSlidePage", ex.Message.ToString(), "");
+                recordUpdated = false;
             }
             finally
             {
@@ -244,6 +245,7 @@ namespace FavLinks_DAL
             catch (System.Exception ex)
             {
                 ErrorWriter.WriteError("SlidePage_Management:ShiftSlidesPageToNextPage", ex.Message.ToString(), "");
+                recordUpdated = false;
             }
             finally
             {

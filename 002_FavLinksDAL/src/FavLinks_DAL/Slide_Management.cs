@@ -171,8 +171,8 @@ namespace FavLinks_DAL
         // UPDATE SLIDE
         public bool UpdateSlide(c_Slide p_slide)
         {
-            // This flag is never set to false, so true does not mean the row was written. Errors
-            // are only visible in the error log.
+            // This flag is set to false when the update fails, and the error goes to the error
+            // log.
             bool a_isOk = true;
 
             SqlCeConnection conn = new SqlCeConnection(connString);
@@ -216,6 +216,7 @@ namespace FavLinks_DAL
             catch (Exception ex)
             {
                 ErrorWriter.WriteError("Slide_Management:UpdateSlide", ex.Message.ToString(), "");
+                a_isOk = false;
             }
             finally
             {
@@ -259,6 +260,7 @@ namespace FavLinks_DAL
                 // Logs under the UpdateSlide tag, so entries from this method cannot be told apart
                 // in the log.
                 ErrorWriter.WriteError("Slide_Management:UpdateSlide", ex.Message.ToString(), "");
+                a_isOk = false;
             }
             finally
             {
@@ -274,7 +276,7 @@ namespace FavLinks_DAL
         // REMOVE SLIDE
         public bool RemoveSlide(int p_slideID)
         {
-            // Returns true even when the id does not exist or the delete fails.
+            // Returns true even when the id does not exist, and false when the delete fails.
             bool a_isOk = true;
 
             SqlCeConnection conn = new SqlCeConnection(connString);
@@ -296,6 +298,7 @@ namespace FavLinks_DAL
             catch (Exception ex)
             {
                 ErrorWriter.WriteError("Slide_Management:RemoveSlide", ex.Message.ToString(), "");
+                a_isOk = false;
             }
             finally
             {
@@ -337,6 +340,7 @@ namespace FavLinks_DAL
             {
                 // Logs under a link method's name, not this one.
                 ErrorWriter.WriteError("Slide_Management:LinkRankPlusOne", ex.Message.ToString(), "");
+                a_isOk = false;
             }
             finally
             {
@@ -374,6 +378,7 @@ namespace FavLinks_DAL
             catch (Exception ex)
             {
                 ErrorWriter.WriteError("Slide_Management:ShiftSlidesPageToNextPage", ex.Message.ToString(), "");
+                a_isOk = false;
             }
             finally
             {

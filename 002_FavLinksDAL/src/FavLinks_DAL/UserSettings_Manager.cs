@@ -114,7 +114,7 @@ namespace FavLinks_DAL
         /// <summary>
         /// The UPDATE has no WHERE clause, so it writes these values to every row in SETTINGS. If
         /// the table is empty, nothing is saved, because no row is inserted here. The result is
-        /// always true, and failures go to ErrorWriter.
+        /// false when the update fails, and failures go to ErrorWriter.
         /// </summary>
         public bool SaveUserSettings(c_UserSettings p_userSettings)
         {
@@ -163,6 +163,7 @@ namespace FavLinks_DAL
             catch (Exception ex)
             {
                 ErrorWriter.WriteError("Profile_Manangement:UpdateProfile", ex.Message.ToString(), ""); 
+                boolResult = false;
             }
             finally
             {

@@ -116,8 +116,8 @@ namespace ScreenShot_DAL
 
         /// <summary>
         /// Deletes only the KEYWORDS row. Rows in LINK_KEYWORDS that point at it are left alone;
-        /// RemoveLinkKeyword(int) clears them separately. The result is always true, because errors
-        /// are caught here.
+        /// RemoveLinkKeyword(int) clears them separately. The result is false when the delete
+        /// fails.
         /// </summary>
         public bool RemoveKeyword(int p_keywordID)
         {
@@ -135,7 +135,9 @@ namespace ScreenShot_DAL
                 cmd.ExecuteNonQuery();
             }
             catch (Exception ex)
-            { }
+            {
+                val = false;
+            }
             finally
             {
                 if (conn.State == System.Data.ConnectionState.Open)
@@ -166,7 +168,9 @@ namespace ScreenShot_DAL
                 cmd.ExecuteNonQuery();
             }
             catch (Exception ex)
-            { }
+            {
+                val = false;
+            }
             finally
             {
                 if (conn.State == System.Data.ConnectionState.Open)
@@ -179,7 +183,7 @@ namespace ScreenShot_DAL
 
         /// <summary>
         /// Inserts one item-keyword pair. Nothing here checks whether the pair already exists, so
-        /// calling it twice stores the row twice. The shown code always returns 0.
+        /// calling it twice stores the row twice. Returns the number of rows stored, 0 on failure.
         /// </summary>
         public int AddNewLinkKeyword(c_LinkKeyword p_link_keyword)
         {
@@ -205,7 +209,7 @@ namespace ScreenShot_DAL
                 cmd.Parameters.Add("@p_link_id", SqlDbType.Int).Value = p_link_keyword.link_id;
                 cmd.Parameters.Add("@p_keyword_id", SqlDbType.Int).Value = p_link_keyword.keyword_id;
 
-                cmd.ExecuteNonQuery();
+                val = cmd.ExecuteNonQuery();
             }
             catch (Exception ex)
             { }
@@ -221,7 +225,7 @@ namespace ScreenShot_DAL
 
         /// <summary>
         /// Removes only the pair that matches both ids. Deleting a pair that does not exist has no
-        /// effect, and the result is still true.
+        /// effect, and the result is still true; it is false only when the delete fails.
         /// </summary>
         public bool RemoveLinkKeyword(int p_keywordID, int p_linkID)
         {
@@ -240,7 +244,9 @@ namespace ScreenShot_DAL
                 cmd.ExecuteNonQuery();
             }
             catch (Exception ex)
-            { }
+            {
+                val = false;
+            }
             finally
             {
                 if (conn.State == System.Data.ConnectionState.Open)
