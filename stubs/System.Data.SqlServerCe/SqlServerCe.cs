@@ -50,6 +50,29 @@ namespace System.Data.SqlServerCe
         {
             o_sqlite.Close();
         }
+
+        public SqlCeTransaction BeginTransaction()
+        {
+            return new SqlCeTransaction(o_sqlite.BeginTransaction());
+        }
+    }
+
+    /// <summary>
+    /// Closing the connection before Commit rolls the transaction back.
+    /// </summary>
+    public class SqlCeTransaction
+    {
+        internal SqliteTransaction o_sqlite;
+
+        internal SqlCeTransaction(SqliteTransaction p_sqlite)
+        {
+            o_sqlite = p_sqlite;
+        }
+
+        public void Commit()
+        {
+            o_sqlite.Commit();
+        }
     }
 
     public class SqlCeEngine
@@ -129,6 +152,11 @@ namespace System.Data.SqlServerCe
         {
             o_sqlite = new SqliteCommand(ToSqlite(p_sql), p_conn.o_sqlite);
             o_parameters = new SqlCeParameterCollection(o_sqlite);
+        }
+
+        public SqlCeCommand(string p_sql, SqlCeConnection p_conn, SqlCeTransaction p_transaction) : this(p_sql, p_conn)
+        {
+            o_sqlite.Transaction = p_transaction.o_sqlite;
         }
 
         public SqlCeParameterCollection Parameters

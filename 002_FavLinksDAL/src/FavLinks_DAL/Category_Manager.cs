@@ -225,6 +225,9 @@ namespace FavLinks_DAL
                 List<c_Category> _categories = new List<c_Category>();
 
                 _categories = GetCategoriesList("CustomOrder", "0");
+                // The shifts and the new order are committed together; a failure part way closes
+                // the connection uncommitted, which rolls every shift back.
+                SqlCeTransaction transaction = conn.BeginTransaction();
 
                 foreach (c_Category cats in _categories)
                 {
@@ -241,7 +244,7 @@ namespace FavLinks_DAL
                         sqlStatement += " [order] = ([order] + 1) ";
                         sqlStatement += " WHERE id = @p_id ";
 
-                        command = new SqlCeCommand(sqlStatement, conn);
+                        command = new SqlCeCommand(sqlStatement, conn, transaction);
 
                         command.Parameters.Add("@p_id", SqlDbType.Int).Value = cats.o_id;
 
@@ -257,13 +260,14 @@ namespace FavLinks_DAL
                     sqlStatement += " [order] = @p_order ";
                     sqlStatement += " WHERE id = @p_id ";
 
-                    command = new SqlCeCommand(sqlStatement, conn);
+                    command = new SqlCeCommand(sqlStatement, conn, transaction);
 
                     command.Parameters.Add("@p_id", SqlDbType.Int).Value = p_category.o_id;
                     command.Parameters.Add("@p_order", SqlDbType.Int).Value = p_category.o_order;
 
                     command.ExecuteNonQuery();
                 }
+                transaction.Commit();
             }
             catch (Exception ex)
             {
@@ -298,6 +302,8 @@ namespace FavLinks_DAL
                 List<c_Category> _categories = new List<c_Category>();
 
                 _categories = Get_AllCategoriesList("CustomOrder");
+                // Committed once every row is numbered, so a failure part way renumbers none.
+                SqlCeTransaction transaction = conn.BeginTransaction();
 
                 int i = 1;
 
@@ -309,7 +315,7 @@ namespace FavLinks_DAL
                     sqlStatement += " [order] = @p_order ";
                     sqlStatement += " WHERE id = @p_id ";
 
-                    command = new SqlCeCommand(sqlStatement, conn);
+                    command = new SqlCeCommand(sqlStatement, conn, transaction);
 
                     command.Parameters.Add("@p_id", SqlDbType.Int).Value = cats.o_id;
                     command.Parameters.Add("@p_order", SqlDbType.Int).Value = i;
@@ -318,6 +324,7 @@ namespace FavLinks_DAL
 
                     i++;
                 }
+                transaction.Commit();
             }
             catch (Exception ex)
             {

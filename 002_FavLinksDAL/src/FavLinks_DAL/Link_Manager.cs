@@ -304,6 +304,9 @@ namespace FavLinks_DAL
                 // here runs. Profile "0" covers all profiles but excludes archived links, so
                 // archived links are never shifted.
                 LinkList = GetLinksList("CustomOrder", "0");
+                // The shifts and the new order are committed together; a failure part way closes
+                // the connection uncommitted, which rolls every shift back.
+                SqlCeTransaction transaction = conn.BeginTransaction();
                 for (int i = 0; i < LinkList.Count; i++)
                 {
                     if (p_Old_Link.o_id == LinkList[i].o_id)
@@ -321,7 +324,7 @@ namespace FavLinks_DAL
 
                         sql1 += " WHERE id = @p_id ";
 
-                        SqlCeCommand cmd1 = new SqlCeCommand(sql1, conn);
+                        SqlCeCommand cmd1 = new SqlCeCommand(sql1, conn, transaction);
                         cmd1.Parameters.Add("@p_id", LinkList[i].o_id);
                         cmd1.ExecuteNonQuery();
                     }
@@ -338,11 +341,12 @@ namespace FavLinks_DAL
 
                     sql += " WHERE id = @p_id ";
 
-                    SqlCeCommand cmd = new SqlCeCommand(sql, conn);
+                    SqlCeCommand cmd = new SqlCeCommand(sql, conn, transaction);
                     cmd.Parameters.Add("@p_id", SqlDbType.Int).Value = p_link.o_id;
                     cmd.Parameters.Add("@p_order", SqlDbType.Int).Value = p_link.o_order;
                     cmd.ExecuteNonQuery();
                 }
+                transaction.Commit();
 
             }
             catch (Exception ex)
@@ -378,6 +382,8 @@ namespace FavLinks_DAL
                 // Example: orders 2, 5, 5, 9 become 1, 2, 3, 4. Tied rows keep whatever order the
                 // database returned them in.
                 LinkList = Get_AllLinksList("CustomOrder");
+                // Committed once every row is numbered, so a failure part way renumbers none.
+                SqlCeTransaction transaction = conn.BeginTransaction();
 
                 // Numbering starts at 1 and has no gaps.
                 int i = 1;
@@ -390,13 +396,14 @@ namespace FavLinks_DAL
 
                     sql1 += " WHERE id = @p_id ";
 
-                    SqlCeCommand cmd1 = new SqlCeCommand(sql1, conn);
+                    SqlCeCommand cmd1 = new SqlCeCommand(sql1, conn, transaction);
                     cmd1.Parameters.Add("@p_id", SqlDbType.Int).Value = l.o_id;
                     cmd1.Parameters.Add("@p_order", SqlDbType.Int).Value = i;
                     cmd1.ExecuteNonQuery();
 
                     i++;
                 }
+                transaction.Commit();
                 
 
             }
