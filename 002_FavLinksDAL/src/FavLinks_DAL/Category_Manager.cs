@@ -305,7 +305,9 @@ namespace FavLinks_DAL
                 // Committed once every row is numbered, so a failure part way renumbers none.
                 SqlCeTransaction transaction = conn.BeginTransaction();
 
-                int i = 1;
+                // The list starts with "All Links" (id 0, order 0), which matches no row, so the
+                // real categories are numbered from 1.
+                int i = 0;
 
                 foreach (c_Category cats in _categories)
                 {
@@ -607,10 +609,20 @@ namespace FavLinks_DAL
 
                 sqlStatement += " SELECT * FROM CATS ";
 
+                if (p_profile != "0")
+                {
+                    sqlStatement += " WHERE profile = @p_profile ";
+                }
+
                 sqlStatement += GetSorting(p_order);
 
                 // Initialize the command
                 SqlCeCommand command = new SqlCeCommand(sqlStatement, conn);
+
+                if (p_profile != "0")
+                {
+                    command.Parameters.Add("@p_profile", SqlDbType.NVarChar).Value = p_profile;
+                }
 
                 // run the sp and
                 // fill the reader

@@ -206,7 +206,7 @@ namespace FavLinks_DAL
         }
 
         /// <summary>
-        /// Rows come back newest id first. The synthetic entry is inserted at index 0 after all
+        /// Rows come back sorted by p_order. The synthetic entry is inserted at index 0 after all
         /// rows are read, so it is always first on success. If the query throws partway, the list
         /// holds only the rows read so far, without that entry.
         /// </summary>
@@ -222,7 +222,7 @@ namespace FavLinks_DAL
 
                 string sql = "";
                 sql += " SELECT * FROM PROFILES ";
-                sql += " ORDER BY id DESC ";
+                sql += GetSorting(p_order);
 
                 SqlCeCommand comm = new SqlCeCommand(sql, conn);
 
