@@ -176,7 +176,7 @@ namespace Tests
 
             Assert.Equal(new[] { "before", "seen" }, Texts(analytics.top_20_most_used_links()));
             Assert.Equal(new[] { "cat" }, analytics.top_20_most_used_cats().Select(c => c.o_name));
-            // The 24-hour report leaves its reader and connection open; writes still go through.
+            // Writes still go through after the 24-hour report.
             Assert.True(AddLink("after") > 0);
         }
     }

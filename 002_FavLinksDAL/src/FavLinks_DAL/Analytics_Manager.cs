@@ -84,8 +84,7 @@ namespace FavLinks_DAL
         /// </summary>
         public int AddNewAnalyticsRecord(c_Analytics p_analytics)
         {
-            // Stays 0 on failure. Unlike Slide_Management, there is no finally here, so a failed
-            // insert leaves the connection open until it is collected.
+            // Stays 0 on failure. The connection is closed whether or not the insert succeeds.
             int p_RecordID = 0;
 
             SqlCeConnection conn = new SqlCeConnection(connString);
@@ -142,6 +141,13 @@ namespace FavLinks_DAL
             catch (Exception ex)
             {
                 ErrorWriter.WriteError("Analytics_Manager:AddNewAnalyticsRecord", ex.Message.ToString(), "");
+            }
+            finally
+            {
+                if (conn.State == ConnectionState.Open)
+                {
+                    conn.Close();
+                }
             }
             return p_RecordID;
         }
@@ -230,8 +236,7 @@ namespace FavLinks_DAL
 
                 string sqlExe = "";
                 // Uses the database clock, not the caller's, for a rolling 24 hours. For example,
-                // at 10:00 it includes visits after 10:00 the previous day. The reader and
-                // connection are not closed after this query.
+                // at 10:00 it includes visits after 10:00 the previous day.
                 sqlExe += " SELECT * FROM ANALYTICS WHERE (visitTime > DATEADD(dd, - 1, GETDATE())) ";
 
 
@@ -246,6 +251,17 @@ namespace FavLinks_DAL
             catch (Exception ex)
             {
                 ErrorWriter.WriteError("Analytics_Manager:links_usage_for_last_24_hours", ex.Message.ToString(), "");
+            }
+            finally
+            {
+                if (reader != null)
+                {
+                    reader.Close();
+                }
+                if (conn.State == ConnectionState.Open)
+                {
+                    conn.Close();
+                }
             }
             return c_links;
         }
