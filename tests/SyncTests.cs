@@ -114,7 +114,8 @@ namespace Tests
             never.o_id = links.AddNewLink(never);
             c_Link recent = links.GetLinkByID(added.o_id);
             DateTime lastSynced = recent.o_dateSynced;
-            new SyncManager().SyncAllFiles(new object[] { o_guid, new List<c_Link> { never, recent } });
+            c_Link noImage = new c_Link { o_img = "missing.png", o_text = "no image" };
+            new SyncManager().SyncAllFiles(new object[] { o_guid, new List<c_Link> { noImage, never, recent } });
             Assert.True(DateTime.Now - links.GetLinkByID(never.o_id).o_dateSynced < TimeSpan.FromMinutes(1));
             Assert.True(links.GetLinkByID(recent.o_id).o_dateSynced > lastSynced);
         }

@@ -39,6 +39,7 @@ namespace FavLinks_DAL
                 EventLog evtLog = new EventLog();
                 evtLog.Source = "FavLinks";
                 evtLog.WriteEntry(info);
+                evtLog.Dispose();
             }
             catch 
             {

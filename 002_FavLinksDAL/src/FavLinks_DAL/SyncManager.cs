@@ -90,6 +90,7 @@ namespace FavLinks_DAL
                 System.IO.StreamReader myStreamReader = new StreamReader(responseStream);
                 string byteStr = "";
                 byteStr = myStreamReader.ReadToEnd();
+                myResponse.Close();
 
                 // Both replies count as synced, so a record the server already holds still gets
                 // its local sync date refreshed.
@@ -122,40 +123,49 @@ namespace FavLinks_DAL
 
                 foreach (c_Link l_link in p_links)
                 {
-                    // A link synced more than one day ago, or never synced (the 1900 default gives
-                    // a very large span), is uploaded again with its image.
-                    TimeSpan ts = DateTime.Now - l_link.o_dateSynced;
-                    if (ts.TotalDays > 1)
+                    // Each link has its own try, so one that fails is logged and the rest still sync.
+                    try
                     {
-                        string URL = PrepareRequest(GUID, l_link, false);
-                        string fileToUpload = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal)
-                            + "\\Screen-Shot\\imgs\\" + l_link.o_img;
-                        System.Net.WebClient Client = new WebClient();
-                        byte[] pageContent = Client.UploadFile(URL, fileToUpload);
-                        string byteStr = "";
-                        byteStr = System.Text.Encoding.ASCII.GetString(pageContent);
-
-                        if (byteStr == "SUCCESS" || byteStr == "RECORD ALREADY EXIST")
+                        // A link synced more than one day ago, or never synced (the 1900 default
+                        // gives a very large span), is uploaded again with its image.
+                        TimeSpan ts = DateTime.Now - l_link.o_dateSynced;
+                        if (ts.TotalDays > 1)
                         {
-                            l_link.o_dateSynced = DateTime.Now;
-                            linkManager.UpdateLink(l_link);
+                            string URL = PrepareRequest(GUID, l_link, false);
+                            string fileToUpload = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal)
+                                + "\\Screen-Shot\\imgs\\" + l_link.o_img;
+                            System.Net.WebClient Client = new WebClient();
+                            byte[] pageContent = Client.UploadFile(URL, fileToUpload);
+                            string byteStr = "";
+                            byteStr = System.Text.Encoding.ASCII.GetString(pageContent);
+
+                            if (byteStr == "SUCCESS" || byteStr == "RECORD ALREADY EXIST")
+                            {
+                                l_link.o_dateSynced = DateTime.Now;
+                                linkManager.UpdateLink(l_link);
+                            }
+                        }
+                        else //this link must exist already
+                        {
+                            string URL = PrepareRequest(GUID, l_link, true);
+                            System.Net.WebRequest pageContent = System.Net.WebRequest.Create(URL);
+                            System.Net.WebResponse myResponse = pageContent.GetResponse();
+                            System.IO.Stream responseStream = myResponse.GetResponseStream();
+                            System.IO.StreamReader myStreamReader = new StreamReader(responseStream);
+                            string byteStr = "";
+                            byteStr = myStreamReader.ReadToEnd();
+                            myResponse.Close();
+
+                            if (byteStr == "SUCCESS" || byteStr == "RECORD ALREADY EXIST")
+                            {
+                                l_link.o_dateSynced = DateTime.Now;
+                                linkManager.UpdateLink(l_link);
+                            }
                         }
                     }
-                    else //this link must exist already
+                    catch (Exception ex)
                     {
-                        string URL = PrepareRequest(GUID, l_link, true);
-                        System.Net.WebRequest pageContent = System.Net.WebRequest.Create(URL);
-                        System.Net.WebResponse myResponse = pageContent.GetResponse();
-                        System.IO.Stream responseStream = myResponse.GetResponseStream();
-                        System.IO.StreamReader myStreamReader = new StreamReader(responseStream);
-                        string byteStr = "";
-                        byteStr = myStreamReader.ReadToEnd();
-
-                        if (byteStr == "SUCCESS" || byteStr == "RECORD ALREADY EXIST")
-                        {
-                            l_link.o_dateSynced = DateTime.Now;
-                            linkManager.UpdateLink(l_link);
-                        }
+                        ErrorWriter.WriteError("SyncManager:SyncAllFiles", ex.Message.ToString(), "");
                     }
                 }
             }
@@ -276,6 +286,7 @@ namespace FavLinks_DAL
                 System.IO.StreamReader myStreamReader = new StreamReader(responseStream);
                 string byteStr = "";
                 byteStr = myStreamReader.ReadToEnd();
+                myResponse.Close();
 
                 // Any body that contains "SUCCESS" counts, so a longer reply still marks the slide
                 // synced.
@@ -312,6 +323,7 @@ namespace FavLinks_DAL
                 System.IO.StreamReader myStreamReader = new StreamReader(responseStream);
                 string byteStr = "";
                 byteStr = myStreamReader.ReadToEnd();
+                myResponse.Close();
             }
             catch (Exception ex)
             {
@@ -441,6 +453,7 @@ namespace FavLinks_DAL
                 System.IO.StreamReader myStreamReader = new StreamReader(responseStream);
                 string byteStr = "";
                 byteStr = myStreamReader.ReadToEnd();
+                myResponse.Close();
 
                 if (byteStr.Contains("SUCCESS"))
                 {
@@ -494,6 +507,7 @@ namespace FavLinks_DAL
                 System.IO.Stream responseStream = myResponse.GetResponseStream();
                 System.IO.StreamReader myStreamReader = new StreamReader(responseStream);
                 result = myStreamReader.ReadToEnd();
+                myResponse.Close();
             }
             catch (Exception)
             { 
@@ -518,6 +532,7 @@ namespace FavLinks_DAL
                 System.IO.Stream responseStream = myResponse.GetResponseStream();
                 System.IO.StreamReader myStreamReader = new StreamReader(responseStream);
                 result = myStreamReader.ReadToEnd();
+                myResponse.Close();
             }
             catch (Exception)
             {
