@@ -11,13 +11,6 @@ namespace Tests
     /// </summary>
     public static class Fresh
     {
-        static Fresh()
-        {
-            // The setup actions never close the notice's response, as a one-off installer may; one
-            // test process runs many installs, so it gets more than the two connections a host has.
-            System.Net.ServicePointManager.DefaultConnectionLimit = 1000;
-        }
-
         public static readonly string Root = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/Screen-Shot";
 
         public static void Clean()

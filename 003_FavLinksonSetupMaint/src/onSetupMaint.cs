@@ -38,8 +38,9 @@ namespace Fav_Links_onSetupMaint
 
                 System.Net.WebRequest req = System.Net.WebRequest.CreateDefault(new System.Uri(Url));
 
-                // The request is sent only to record the event, and the response is not read.
+                // The request is sent only to record the event, and the response is closed unread.
                 System.Net.WebResponse resp = req.GetResponse();
+                resp.Close();
             }
             catch
             {
@@ -76,6 +77,7 @@ namespace Fav_Links_onSetupMaint
                 System.Net.WebRequest req = System.Net.WebRequest.CreateDefault(new System.Uri(Url));
 
                 System.Net.WebResponse resp = req.GetResponse();
+                resp.Close();
             }
             catch
             {
