@@ -31,6 +31,7 @@ namespace NS_FavLinks
                 // The primary screen's top-left corner is at (0,0) in virtual-screen coordinates,
                 // so this copy lines up with the bitmap size taken from Bounds.
                 graphics.CopyFromScreen(0, 0, 0, 0, printscreen.Size);
+                graphics.Dispose();
 
                 string path = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\Screen-Shot\\imgs\\";
                 // Bitmap.Save does not create folders; if the Screen-Shot\imgs folder is missing,

@@ -79,7 +79,7 @@ namespace NS_FavLinks
         /// CacheOption OnLoad reads the whole file at EndInit, so the bitmap does not keep the file
         /// open, and Freeze lets the frozen bitmap be handed to the dispatcher callback. The
         /// callback runs later at DataBind priority, so o_initialWidth and o_initialHeight are set
-        /// after this method returns. Any load error is swallowed.
+        /// after this method returns. A load error is logged and an empty Point returned.
         /// </summary>
         private Point LoadImage(string fname)
         {
@@ -109,8 +109,10 @@ namespace NS_FavLinks
                     return;
                 });
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                FavLinks_DAL.ErrorWriter.WriteError("Slide_Control:LoadImage()", ex.Message.ToString(), fname);
+                return new Point();
             }
 
             return new Point(bmi.Width, bmi.Height);
@@ -564,6 +566,8 @@ namespace NS_FavLinks
             this.SyncBtn.Width = 120;
             this.DeleteBtn.Margin = new Thickness(this.DeleteBtn.Margin.Left + 50, this.DeleteBtn.Margin.Top, this.DeleteBtn.Margin.Right, this.DeleteBtn.Margin.Bottom);
 
+            // A timer left from an earlier sync is released before the new one starts.
+            _thread_Timer.Dispose();
             _thread_Timer = new System.Windows.Forms.Timer();
             _thread_Timer.Interval = 120;
             // Enabled = true starts the timer. A Windows Forms timer ticks on the creating
@@ -589,6 +593,7 @@ namespace NS_FavLinks
             this.SyncBtn.Width = 120;
             this.DeleteBtn.Margin = new Thickness(this.DeleteBtn.Margin.Left + 50, this.DeleteBtn.Margin.Top, this.DeleteBtn.Margin.Right, this.DeleteBtn.Margin.Bottom);
 
+            _thread_Timer.Dispose();
             _thread_Timer = new System.Windows.Forms.Timer();
             _thread_Timer.Interval = 120;
             _thread_Timer.Enabled = true;

@@ -103,8 +103,8 @@ namespace NS_FavLinks.View
                 isOk = GetAllSettingsForSaving();
 
                
-                // False means a pane reported an error. Nothing was written and the screen stays
-                // open.
+                // False means a pane reported an error or the settings could not be saved. The
+                // screen stays open.
                 if (isOk == true)
                 {
 
@@ -136,7 +136,7 @@ namespace NS_FavLinks.View
         /// Asks the panes in a fixed order: General, Hot Keys, Window Position, Sync. The About
         /// pane is not asked. The first non-empty message stops the save and nothing is written. On
         /// success the settings are written and read back, and the copy read back becomes the
-        /// current settings in both Model_Global and Root_Settings.
+        /// current settings in both Model_Global and Root_Settings. A failed write returns false.
         /// </summary>
         private bool GetAllSettingsForSaving()
         {
@@ -180,7 +180,10 @@ namespace NS_FavLinks.View
 
 
                 //SAVE CHANGED SETTINGS IN DataBase and local variable
-                o_UserSettings_Manager.SaveUserSettings(new_UserSetting);
+                if (o_UserSettings_Manager.SaveUserSettings(new_UserSetting) == false)
+                {
+                    return false;
+                }
                 // Read back from storage rather than keeping new_UserSetting, so the globals hold
                 // exactly what storage returns.
                 Model_Global.o_currUserSetting = o_UserSettings_Manager.GetUserSettings();
@@ -190,6 +193,7 @@ namespace NS_FavLinks.View
             catch (Exception ex)
             {
                 ErrorWriter.WriteError("SettingsView:GetAllSettingsForSaving()", ex.Message.ToString(), "");
+                return false;
             }
 
             return true;
@@ -228,7 +232,7 @@ namespace NS_FavLinks.View
         {
             try
             {
-                CURR_CONTROL = "HotKeys";
+                CURR_CONTROL = "General";
                 TurnOffAllItems();
                 Step0.Visibility = Visibility.Visible;
 

@@ -52,6 +52,7 @@ namespace NS_FavLinks.application_run_sequence
                 System.IO.Stream responseStream = response.GetResponseStream();
                 System.IO.StreamReader reader = new System.IO.StreamReader(responseStream);
                 string output = reader.ReadToEnd();
+                response.Close();
 
                 // Only this exact reply sets the flag. Any other reply or any exception leaves it
                 // unchanged.

@@ -80,13 +80,15 @@ namespace NS_FavLinks.Controls.SettingsWizard
                     string l_str_DirrectoyLocation = "\"" + System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\screen-shot-me.exe" + "\"";
                     Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
                     key.SetValue("screen-shot-me", l_str_DirrectoyLocation);
+                    key.Close();
                 }
                 else
                 {
-                    // Errors here, such as a missing value or a key that cannot be opened, are
-                    // swallowed. The setting is still stored as "0".
+                    // A missing value is no error here; others, such as a key that cannot be
+                    // opened, are swallowed. The setting is still stored as "0".
                     Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
-                    key.DeleteValue("screen-shot-me");
+                    key.DeleteValue("screen-shot-me", false);
+                    key.Close();
                 }
             }
             catch (Exception)

@@ -128,8 +128,8 @@ namespace NS_FavLinks.Controls.SettingsWizard
                 // Before we enable lets check if email fiels are empty
                 string l_str_email = this.txt_user_Name.Text;
                 string l_str_pass = this.txt_user_Pass.Password;
-                // Both fields must be filled for a new encrypted login to be stored. Otherwise the
-                // checkbox is cleared and o_User_GUID is left as it was.
+                // Both fields must be filled for a new encrypted login to be stored. Otherwise
+                // o_User_GUID is left as it was, and sync stays on only if it holds a login.
                 if (l_str_email != "" && l_str_pass != "")
                 {
                     string l_syncInfo_Encrypted = "";
@@ -143,8 +143,12 @@ namespace NS_FavLinks.Controls.SettingsWizard
                 }
                 else
                 {
-                    // Not everything is entered so leave it disabled
-                    isSyncEnabled.IsChecked = false;
+                    // Not everything is entered, so with no stored login leave it disabled
+                    if (p_settingsFotSave.o_User_GUID == "")
+                    {
+                        p_settingsFotSave.o_SyncEnabled = "0";
+                        isSyncEnabled.IsChecked = false;
+                    }
 
                     // Move this one to th esyncing
                     LoginGrid.Visibility = Visibility.Hidden;
@@ -213,7 +217,8 @@ namespace NS_FavLinks.Controls.SettingsWizard
                     o_currUserSetting.o_SyncEnabled = "1";
                     o_currUserSetting.o_User_GUID = l_syncInfo_Encrypted;
 
-                    // Start timed process
+                    // Start timed process; a timer left from an earlier test is released first
+                    _syncSettings_Timer.Dispose();
                     _syncSettings_Timer = new System.Windows.Forms.Timer();
                     _syncSettings_Timer.Interval = 1000;
                     _syncSettings_Timer.Enabled = true;
