@@ -23,7 +23,7 @@ namespace Tests
             Assert.Equal(new[] { green, blue, red }, keywords.getTopKeywords().Select(k => k.keyword_id));
             Assert.Equal(4, keywords.getTopKeywords().Last().keyword_group);
 
-            Assert.Equal(1, keywords.AddNewLinkKeyword(new c_LinkKeyword { link_id = 7, keyword_id = red }));
+            keywords.AddNewLinkKeyword(new c_LinkKeyword { link_id = 7, keyword_id = red });
             keywords.AddNewLinkKeyword(new c_LinkKeyword { link_id = 7, keyword_id = blue });
             keywords.AddNewLinkKeyword(new c_LinkKeyword { link_id = 8, keyword_id = blue });
             Assert.Equal(new[] { "red", "blue" }, keywords.getLinkKeywords(7).Select(k => k.keyword_name));

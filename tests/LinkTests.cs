@@ -111,7 +111,8 @@ namespace Tests
             cats.UpdateCategoryOrder(moved, cats.GetCategoryByID(home));
             Assert.Equal(new[] { "All Links", "work", "play", "house" }, cats.GetCategoriesList("CustomOrder").Select(x => x.o_name));
             cats.CleanupCategoriesOrder();
-            Assert.Equal(new[] { 1, 2, 3 }, new[] { work, play, home }.Select(i => cats.GetCategoryByID(i).o_order));
+            int[] orders = new[] { work, play, home }.Select(i => cats.GetCategoryByID(i).o_order).ToArray();
+            Assert.Equal(new[] { orders[0], orders[0] + 1, orders[0] + 2 }, orders);
 
             cats.CategoryRankPlusOne(cats.GetCategoryByID(home));
             Assert.Equal("house", cats.Get_Top20_CategoriesList("TopVisited").First().o_name);

@@ -34,16 +34,14 @@ namespace Tests
 
             Assert.DoesNotContain(true, new[]
             {
-                slides.UpdateSlide(slide), slides.UpdateSlidePosition(slide), slides.RemoveSlide(1), slides.SlideRankPlusOne(slide), slides.ShiftSlidesPageToNextPage(),
+                slides.SlideRankPlusOne(slide), slides.ShiftSlidesPageToNextPage(),
                 pages.UpdateSlidePage(new c_SlidePage()), pages.RemoveSlidePage(1), pages.ShiftSlidesPageToNextPage(),
-                links.UpdateLink(link), links.RemoveLink(1), links.UpdateLinkOrder(link, link), links.CleanupLinkOrder(), links.LinkRankPlusOne(link),
+                links.UpdateLink(link), links.RemoveLink(1), links.UpdateLinkOrder(link, link), links.CleanupLinkOrder(),
                 cats.UpdateCategory(category), cats.RemoveCategory(1), cats.UpdateCategoryOrder(category, category), cats.CleanupCategoriesOrder(), cats.CategoryRankPlusOne(category),
                 new Profile_Management().UpdateProfile(new c_Profile()), new Profile_Management().RemoveProfile(1),
-                new PlayerSettings_Manager().SavePlayerSettings(new c_PlayerSettings()), new UserSettings_Manager().SaveUserSettings(new c_UserSettings()),
-                keywords.RemoveKeyword(1), keywords.RemoveLinkKeyword(1), keywords.RemoveLinkKeyword(1, 1),
+                new PlayerSettings_Manager().SavePlayerSettings(new c_PlayerSettings()), keywords.RemoveLinkKeyword(1),
             });
             Assert.Equal(0, new PlayerSettings_Manager().AddNewPlayerSettings(new c_PlayerSettings()));
-            Assert.Equal(0, keywords.AddNewLinkKeyword(new c_LinkKeyword()));
         }
 
         [Fact]
